@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class Items : MonoBehaviour
+{
+    public GameObject[] items;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    public GameObject spawnItem()
+    {
+        GameObject i = Instantiate(items[UnityEngine.Random.Range(0,items.Length)]);
+        return i;
+    }
+
+    
+}
