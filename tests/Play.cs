@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.Hosting;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test plays the game as the start does: a fresh server stand-in (reached through the proxy
+/// setting), the scenes of host/, and the start's own commands.</summary>
+public abstract class Play : IDisposable
+{
+    readonly WebApplication server;
+
+    protected Play(params string[] messages)
+    {
+        string file = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllLines(file, messages);
+        server = ServerApp.Create(new[] { "--urls", "http://127.0.0.1:0", "--messages", file, "--Logging:LogLevel:Default=Warning" });
+        server.Start();
+        HttpClient.DefaultProxy = new WebProxy(server.Urls.First());
+        Engine.quit = false;
+        Engine.errors.Clear();
+        GameCont.TimeLeft = 0;
+        PlayerController.disks = 0;
+        PlayerController.embued = false;
+        PlayerController.canInput = true;
+        DayNight.day = true;
+        DayNight.canChange = true;
+        OperatingSystem.done = false;
+        Motor.gas = -1;
+        UnityEngine.Random.InitState(1);
+        Scenes.Register();
+    }
+
+    public void Dispose() { server.StopAsync().Wait(); }
+
+    protected static void Run(params string[] lines)
+    {
+        foreach (string line in lines) Program.Run(line);
+    }
+
+    /// <summary>What the server answers to updateKeys.php with that action, asked as the scripts ask.</summary>
+    protected static string Server(string action, string page = "updateKeys.php")
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("action", action);
+        return new WWW("http://game-server.example/boats/" + page, form).text;
+    }
+
+    protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+    protected static GameCont GC { get { return Find<GameCont>("GameController"); } }
+}
