@@ -184,6 +184,8 @@ namespace UnityEngine
                             b.support = other;
                             if (other.GetComponent<SurfaceEffector2D>() is SurfaceEffector2D effector && effector.enabled)
                                 b.velocity.x += (effector.speed - b.velocity.x) * Mathf.Clamp01(effector.forceScale);
+                            else
+                                b.velocity.x = 0;
                         }
                         else if (!otherMoves)
                         {
@@ -193,10 +195,11 @@ namespace UnityEngine
                     }
                     else
                     {
-                        float push = otherMoves ? dx / 2 : dx;
                         float side = own.Center.x < other.Center.x ? -1 : 1;
-                        b.transform.position += new Vector3(side * push, 0, 0);
-                        if (b.velocity.x * side < 0) b.velocity.x = 0;
+                        b.transform.position += new Vector3(side * dx * (otherMoves ? otherBody.mass / (b.mass + otherBody.mass) : 1), 0, 0);
+                        if (b.velocity.x * side >= 0) continue;
+                        if (!otherMoves) b.velocity.x = 0;
+                        else b.velocity.x = otherBody.velocity.x = (b.mass * b.velocity.x + otherBody.mass * otherBody.velocity.x) / (b.mass + otherBody.mass);
                     }
                 }
             }

@@ -45,6 +45,7 @@ namespace UnityEngine.UI
         internal static void BeginFrame()
         {
             if (toFocus) focused = toFocus;
+            else if (focused && !focused.gameObject.activeInHierarchy) focused = null;
             toFocus = null;
         }
 
