@@ -219,7 +219,9 @@ public static class Scenes
 
             GameObject screen = Obj("Screen", null, 0, 0, typeof(ScreenController));
             Art(screen);
-            Box(screen, 2, 5, 0, -1, true);
+            // down to 2.1 under its pivot: it reaches the man on the boat or swimming from every height GameCont
+            // puts it at, and stays above the dry world's ground (else DryPlayerCont's ground ray hits it last)
+            Box(screen, 2, 3.6f, 0, -0.3f, true);
             Resources.Register("Screen", screen);
 
             GameObject thrown = Obj("ThrowingBottle");
@@ -274,6 +276,7 @@ public static class Scenes
     {
         GameObject room = Obj("controlroom");
         ControlRoomController crc = room.AddComponent<ControlRoomController>();
+        room.AddComponent<LevelController>();   // spawnItem false: nothing washes up indoors
         Ground(room, 0, -1.5f, 20, 1);
         crc.waterPS = new[] { PS("Tap L", room, -2, 2), PS("Tap R", room, 2, 2) };
         GameObject sw = Obj("Switch", room, 5, -1.5f);

@@ -136,8 +136,12 @@ namespace UnityEngine
                 if (b.support && b.support.attachedRigidbody is Rigidbody2D under && under != b && moved.TryGetValue(under, out Vector3 delta))
                     b.transform.position += delta;
 
+            foreach (Rigidbody2D b in bodies) moved[b] = b.transform.position;
             foreach (Rigidbody2D b in bodies)
                 if (b.bodyType == RigidbodyType2D.Dynamic && (b.constraints & RigidbodyConstraints2D.FreezePosition) != RigidbodyConstraints2D.FreezePosition) Resolve(b, colliders);
+            foreach (Rigidbody2D b in bodies)
+                if (b.support && b.support.attachedRigidbody is Rigidbody2D under && under != b && moved.TryGetValue(under, out Vector3 before))
+                    b.transform.position += under.transform.position - before;
 
             Contacts(colliders);
         }

@@ -7,7 +7,7 @@ public class Monolith : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-      
+        StartCoroutine(ChangeColour());
     }
 
     IEnumerator ChangeColour()
