@@ -305,7 +305,7 @@ namespace UnityEngine
         {
             for (Type t = source.GetType(); t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized) f.SetValue(target, Remap(f.GetValue(source), map));
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(target, Remap(f.GetValue(source), map));
         }
 
         static object Remap(object value, Dictionary<object, object> map)
