@@ -6,18 +6,12 @@ using Xunit;
 /// <summary>The boat's upgrades and its motor, and the grounded drones.</summary>
 public class BoatTests : Play
 {
-    static void Start()
-    {
-        Engine.Load("Game");
-        Run("wait 3", "press Space");
-    }
-
     static List<string> Children(Transform t) { return t.Cast<Transform>().Select(c => c.name).ToList(); }
 
     [Fact]
     public void EachItemReachedChangesTheBoatAndTheMotorPushesWhileThereIsGas()
     {
-        Start();
+        StartGame();
         BoatController boat = GC.Boat.GetComponent<BoatController>();
         Rigidbody2D body = GC.Boat.GetComponent<Rigidbody2D>();
         foreach (int id in new[] { 1, 3, 2, 4, 5, 6 })
@@ -52,13 +46,8 @@ public class BoatTests : Play
     [Fact]
     public void AGroundedDroneHeldAndPulledBreaksExplodesAndLeavesADisk()
     {
-        Start();
-        for (int n = 0; n < 200 && !GC.LevelLayer.GetComponentInChildren<DroneDown>(); n++)
-        {
-            GC.Boat.transform.position = new Vector2(9.9f, -0.933f);
-            GC.Man.transform.position = new Vector2(9.9f, -1.5f);
-            Run("wait 0.1");
-        }
+        StartGame();
+        SailTo(() => GC.LevelLayer.GetComponentInChildren<DroneDown>());
         DroneDown drone = GC.LevelLayer.GetComponentInChildren<DroneDown>();
         Transform man = GC.Man.transform;
         for (int n = 0; n < 400 && Mathf.Abs(man.position.x - drone.transform.position.x) > 0.6f; n++) Run("wait 0.1");

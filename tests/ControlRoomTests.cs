@@ -10,8 +10,8 @@ public class ControlRoomTests : Play
     /// <summary>Starts the game and goes down to the control room as WaystationController does.</summary>
     static void ToRoom()
     {
-        Engine.Load("Game");
-        Run("wait 3", "press Space", "wait 1");
+        StartGame();
+        Run("wait 1");
         GC.GoToControlRoom();
         Run("wait 2");
     }

@@ -11,29 +11,10 @@ public class MagicAndKeysTests : Play
 
     static ScreenController Screen { get { return GC.LevelLayer.GetComponentInChildren<ScreenController>(); } }
 
-    static void Start()
-    {
-        Engine.Load("Game");
-        Run("wait 3", "press Space");
-        shown = null;
-    }
-
-    /// <summary>The man carries his boat over the right edge until GameCont brings what is asked for.</summary>
-    static void SailTo(Func<bool> there)
-    {
-        for (int n = 0; n < 200 && !there(); n++)
-        {
-            GC.Boat.transform.position = new Vector2(9.9f, -0.933f);
-            GC.Man.transform.position = new Vector2(9.9f, -1.5f);
-            Run("wait 0.1");
-        }
-        Assert.True(there());
-    }
-
-    static string shown;
+    string shown;
 
     /// <summary>Rides on until it holds, noting what the screen text shows on the way.</summary>
-    static void RideUntil(Func<bool> done)
+    void RideUntil(Func<bool> done)
     {
         for (int i = 0; i < 200 && !done(); i++)
         {
@@ -65,7 +46,7 @@ public class MagicAndKeysTests : Play
     [Fact]
     public void ASpellScreenEmbuesTheManForThirtySecondsWhileHisSpellTurnsRedAndIsSent()
     {
-        Start();
+        StartGame();
         SailTo(() => Screen && Screen.ScreenText != null);
         ScreenController screen = Screen;
         float t0 = Time.time;
@@ -90,7 +71,7 @@ public class MagicAndKeysTests : Play
     [Fact]
     public void ThePasswordScreenShowsTheServersPassword()
     {
-        Start();
+        StartGame();
         SailTo(() => Screen && Screen.ScreenText == null && GC.screenText.text.StartsWith("Password"));
         Transform screen = Screen.transform;
         RideUntil(() => GC.Man.transform.position.x > screen.position.x);
@@ -100,7 +81,7 @@ public class MagicAndKeysTests : Play
     [Fact]
     public void EachSpellInABottleGoesOffWhenReachedIsDestroyedAndCountsAnAnomaly()
     {
-        Start();
+        StartGame();
         BottleWith("UMBRA on you");
         Assert.False(DayNight.day);
         Assert.NotNull(GameObject.Find("Anomaly"));
@@ -131,7 +112,7 @@ public class MagicAndKeysTests : Play
     [Fact]
     public void DisksGoInAtTheWaystationAndAtAHundredItsDoorOpensOnTheControlRoom()
     {
-        Start();
+        StartGame();
         bool spawned = false;   // a disk from a level's spawner on the way
         foreach (int disks in new[] { 60, 40 })
         {

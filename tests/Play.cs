@@ -51,6 +51,28 @@ public abstract class Play : IDisposable
         return new WWW("http://game-server.example/boats/" + page, form).text;
     }
 
+    /// <summary>The Game scene, started as a player starts it: the opening fade, then a key.</summary>
+    protected static void StartGame()
+    {
+        Engine.Load("Game");
+        Run("wait 3", "press Space");
+    }
+
+    /// <summary>The man carries his boat over the right edge until GameCont brings what is asked for;
+    /// how many levels it took.</summary>
+    protected static int SailTo(Func<bool> there)
+    {
+        int n = 0;
+        for (; n < 300 && !there(); n++)
+        {
+            GC.Boat.transform.position = new Vector2(9.9f, -0.933f);
+            GC.Man.transform.position = new Vector2(9.9f, -1.5f);
+            Run("wait 0.1");
+        }
+        Assert.True(there());
+        return n;
+    }
+
     protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
     protected static GameCont GC { get { return Find<GameCont>("GameController"); } }

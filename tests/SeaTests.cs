@@ -13,16 +13,10 @@ public class SeaTests : Play
 
     static string Shown(string name) { GameObject go = GameObject.Find(name); return go ? go.GetComponent<Text>().text : null; }
 
-    static void Start()
-    {
-        Engine.Load("Game");
-        Run("wait 3", "press Space");
-    }
-
     /// <summary>Waits for GameCont to send a bottle, then the man swims to it and reaches.</summary>
     static Bottle ReachBottle()
     {
-        Start();
+        StartGame();
         Run("wait 40");
         for (int i = 0; i < 120 && !Layer().Contains("Bottle(Clone)"); i++) Run("wait 1");
         Bottle bottle = GC.LevelLayer.Find("Bottle(Clone)").GetComponent<Bottle>();
@@ -82,7 +76,7 @@ public class SeaTests : Play
     [Fact]
     public void LevelsFollowTheRules()
     {
-        Start();
+        StartGame();
         List<string> seen = new List<string>();
         for (int i = 0; i < 120; i++)
         {
@@ -103,7 +97,7 @@ public class SeaTests : Play
     [Fact]
     public void ReachTakesDisksAndFitsItems()
     {
-        Start();
+        StartGame();
         Vector3 at = GC.Man.transform.position;
         GameObject disk = Object.Instantiate(Resources.Load("Items/Floppy") as GameObject);
         disk.transform.position = at;
@@ -146,7 +140,7 @@ public class SeaTests : Play
     [Fact]
     public void AWrittenMessageIsStoredCountedAndThrown()
     {
-        Start();
+        StartGame();
         Run("press Tab", "type Fair winds to you", "press Tab", "type Bo", "click Send", "wait 2");
         Assert.Null(GameObject.Find("WritePanel"));
         Assert.True(GameCont.TimeLeft > 38);
@@ -158,7 +152,7 @@ public class SeaTests : Play
     [Fact]
     public void WritingWaitsForTheClockAndRefusesShortTextBadWordsAndUnlearnedSpells()
     {
-        Start();
+        StartGame();
         GameCont.TimeLeft = 20;
         Run("press Tab");
         Assert.Null(GameObject.Find("WritePanel"));

@@ -6,27 +6,6 @@ using Xunit;
 /// <summary>The dry world, quitting and muting, the neon door of Level 21, and the sky over a long game.</summary>
 public class WorldTests : Play
 {
-    static void Start()
-    {
-        Engine.Load("Game");
-        Run("wait 3", "press Space");
-    }
-
-    /// <summary>The man carries his boat over the right edge until GameCont brings a level where he is there;
-    /// how many levels it took.</summary>
-    static int SailTo(System.Func<bool> there)
-    {
-        int n = 0;
-        do
-        {
-            GC.Boat.transform.position = new Vector2(9.9f, -0.933f);
-            GC.Man.transform.position = new Vector2(9.9f, -1.5f);
-            Run("wait 0.1");
-            n++;
-        } while (!there() && n < 300);
-        return n;
-    }
-
     static bool AtTheEnd() { return GameCont.currentLevel == "Level 21(Clone)"; }
 
     [Fact]
@@ -64,7 +43,7 @@ public class WorldTests : Play
     [Fact]
     public void EscapeThenReturnQuitsEscapeTwiceCancelsAndMCyclesTheMutes()
     {
-        Start();
+        StartGame();
         AudioSource wings = Find<AudioSource>("Wings");
         Run("press M");
         Assert.Equal(0, Music.pubMusic.volume);
@@ -93,7 +72,7 @@ public class WorldTests : Play
     [Fact]
     public void TheNeonDoorFadesToWhiteThenTheMapStartsOverWithALongerWay()
     {
-        Start();
+        StartGame();
         SailTo(AtTheEnd);
         while (GC.Man.transform.position.x < 3) Run("hold D 0.2");
         Run("press W", "wait 4.2");
@@ -111,7 +90,7 @@ public class WorldTests : Play
     [Fact]
     public void DayAndNightTurnBirdsFlyAndTheSkyRunsWithoutError()
     {
-        Start();
+        StartGame();
         SailTo(() => GC.LevelLayer.GetComponentInChildren<Bird>() != null);
         Run("wait 30");
         Assert.True(Find<AudioSource>("Wings").isPlaying);
