@@ -86,7 +86,7 @@ namespace UnityEngine
         static List<MonoBehaviour> Live()
         {
             List<MonoBehaviour> live = new List<MonoBehaviour>();
-            foreach (MonoBehaviour mb in behaviours.ToArray())
+            foreach (MonoBehaviour mb in behaviours)
                 if (mb && mb.enabled && mb.gameObject.inScene && mb.gameObject.activeInHierarchy) live.Add(mb);
             return live;
         }

@@ -39,7 +39,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (Component c in Engine.components.ToArray())
+            foreach (Component c in Engine.components)
                 if (c is T t && c && c.gameObject.inScene && c.gameObject.activeInHierarchy) return t;
             return null;
         }
@@ -91,7 +91,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.objects.ToArray())
+            foreach (GameObject go in Engine.objects)
                 if (go && go.name == name && go.inScene && go.activeInHierarchy) return go;
             return null;
         }

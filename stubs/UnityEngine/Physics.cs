@@ -125,22 +125,17 @@ namespace UnityEngine
             foreach (Component c in Engine.components)
                 if (c is Rigidbody2D b && b && b.gameObject.inScene && b.gameObject.activeInHierarchy && b.bodyType != RigidbodyType2D.Static) bodies.Add(b);
 
-            Dictionary<Rigidbody2D, Vector3> moved = new Dictionary<Rigidbody2D, Vector3>();
+            Dictionary<Rigidbody2D, Vector3> start = new Dictionary<Rigidbody2D, Vector3>();
             foreach (Rigidbody2D b in bodies)
             {
-                Vector3 before = b.transform.position;
+                start[b] = b.transform.position;
                 Integrate(b, dt);
-                moved[b] = b.transform.position - before;
             }
             foreach (Rigidbody2D b in bodies)
-                if (b.support && b.support.attachedRigidbody is Rigidbody2D under && under != b && moved.TryGetValue(under, out Vector3 delta))
-                    b.transform.position += delta;
-
-            foreach (Rigidbody2D b in bodies) moved[b] = b.transform.position;
-            foreach (Rigidbody2D b in bodies)
                 if (b.bodyType == RigidbodyType2D.Dynamic && (b.constraints & RigidbodyConstraints2D.FreezePosition) != RigidbodyConstraints2D.FreezePosition) Resolve(b, colliders);
+            // what rests on a body moves along with it
             foreach (Rigidbody2D b in bodies)
-                if (b.support && b.support.attachedRigidbody is Rigidbody2D under && under != b && moved.TryGetValue(under, out Vector3 before))
+                if (b.support && b.support.attachedRigidbody is Rigidbody2D under && under != b && start.TryGetValue(under, out Vector3 before))
                     b.transform.position += under.transform.position - before;
 
             Contacts(colliders);
