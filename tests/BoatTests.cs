@@ -57,7 +57,7 @@ public class BoatTests : Play
         Assert.False(drone.anchorConnection);
         Assert.False(drone.grabbed);
         Assert.True(Find<AudioSource>("Explosions").isPlaying);
-        Assert.Empty(Children(GC.LevelLayer).Where(n => n == "Floppy(Clone)"));
+        Assert.DoesNotContain("Floppy(Clone)", Children(GC.LevelLayer));
         Run("wait 5");
         Assert.False(drone);
         Assert.Contains("Floppy(Clone)", Children(GC.LevelLayer));

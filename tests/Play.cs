@@ -73,6 +73,9 @@ public abstract class Play : IDisposable
         return n;
     }
 
+    /// <summary>The names of what stands in the level.</summary>
+    protected static System.Collections.Generic.List<string> Layer() { return GC.LevelLayer.Cast<Transform>().Select(t => t.name).ToList(); }
+
     protected static T Find<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
 
     protected static GameCont GC { get { return Find<GameCont>("GameController"); } }

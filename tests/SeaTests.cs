@@ -9,8 +9,6 @@ public class SeaTests : Play
 {
     public SeaTests() : base("Hello sailor<Ann") { }
 
-    static List<string> Layer() { return GC.LevelLayer.Cast<Transform>().Select(t => t.name).ToList(); }
-
     static string Shown(string name) { GameObject go = GameObject.Find(name); return go ? go.GetComponent<Text>().text : null; }
 
     /// <summary>Waits for GameCont to send a bottle, then the man swims to it and reaches.</summary>
@@ -136,7 +134,11 @@ public class SeaTests : Play
         Assert.Equal("0<<<0", Server("", "read.php"));
         Assert.Equal("0\t1\t0\t0\t0", Server("telemetry"));
     }
+}
 
+/// <summary>Writing messages, on a server that holds none before.</summary>
+public class WritingTests : Play
+{
     [Fact]
     public void AWrittenMessageIsStoredCountedAndThrown()
     {
@@ -146,7 +148,7 @@ public class SeaTests : Play
         Assert.True(GameCont.TimeLeft > 38);
         Assert.Contains("ThrowingBottle(Clone)", Layer());
         Assert.Equal("1\t0\t0\t0\t0", Server("telemetry"));
-        Assert.Contains("<Fair winds to you<Bo<0", Server("", "read.php") + Server("", "read.php") + Server("", "read.php"));
+        Assert.Equal("1<Fair winds to you<Bo<0", Server("", "read.php"));
     }
 
     [Fact]
