@@ -132,8 +132,8 @@ public static class Program
         Console.WriteLine("? no button on screen: " + name);
     }
 
-    /// <summary>What the screen shows: the scene and level, every visible text, where the man, the boat and
-    /// the objects of the level stand.</summary>
+    /// <summary>What the screen shows: the scene and level, every visible text, where the man, the boat, the
+    /// control room's water and the objects of the level stand, and how far its switch is turned.</summary>
     public static string Look()
     {
         StringBuilder sb = new StringBuilder();
@@ -152,11 +152,13 @@ public static class Program
             if (t != null && t.enabled && go.activeInHierarchy && !string.IsNullOrEmpty(t.text) && !hidden.Contains(t))
                 sb.Append("  ").Append(go.name).Append(": ").Append(t.text.Replace("\r", "").Replace("\n", " | ")).Append('\n');
         }
-        foreach (string name in new[] { "Guy", "Boat" })
+        foreach (string name in new[] { "Guy", "Boat", "Water" })
         {
             GameObject go = GameObject.Find(name);
             if (go != null) sb.Append("  ").Append(name).Append(' ').Append(Pos(go.transform)).Append('\n');
         }
+        GameObject lever = GameObject.Find("Switch");
+        if (lever != null) sb.Append("  Switch turned ").Append(lever.transform.rotation.eulerAngles.z.ToString("0", CultureInfo.InvariantCulture)).Append('\n');
         GameObject layer = GameObject.Find("LevelLayer");
         if (layer != null)
         {

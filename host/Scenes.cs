@@ -279,10 +279,16 @@ public static class Scenes
         room.AddComponent<LevelController>();   // spawnItem false: nothing washes up indoors
         Ground(room, 0, -1.5f, 20, 1);
         crc.waterPS = new[] { PS("Tap L", room, -2, 2), PS("Tap R", room, 2, 2) };
-        GameObject sw = Obj("Switch", room, 5, -1.5f);
+        // the room holds the man: a wall at each end of its floor
+        foreach (float x in new[] { -10.25f, 10.25f })
+            Box(Obj("Wall", room, x, -1.5f), 0.5f, 12, 0, 6);
+        // the Switch: a solid lever pinned at its foot (a HingeJoint2D with no connected body). Left of the PC and of
+        // where the man lands, so that he comes at it from its right: walking left into it turns it counter-clockwise
+        // to ControlRoomController's mark (rotation.z * 10 > 9, about 130 degrees); frozen, it stops him
+        GameObject sw = Obj("Switch", room, -8, -1.5f, typeof(HingeJoint2D));
         Art(sw);
         Body(sw, 1, 0, RigidbodyConstraints2D.FreezeAll);
-        Box(sw, 0.3f, 1, 0, 0.5f, true);
+        Box(sw, 0.3f, 1, 0, 0.5f);
         crc.theSwitch = sw;
         GameObject water = Obj("Water", room, 0, -2.5f);
         Art(water);

@@ -51,7 +51,10 @@ public class BoatTests : Play
         DroneDown drone = GC.LevelLayer.GetComponentInChildren<DroneDown>();
         Transform man = GC.Man.transform;
         for (int n = 0; n < 400 && Mathf.Abs(man.position.x - drone.transform.position.x) > 0.6f; n++) Run("wait 0.1");
-        Run("press S", "hold A 1");
+        float y = man.position.y;
+        Run("press S", "wait 1");
+        Assert.InRange(man.position.y, y - 0.05f, y + 0.05f);   // what he holds under him does not lift him
+        Run("hold A 1");
         Assert.True(drone.grabbed);
         Run("hold A 1.5");
         Assert.False(drone.anchorConnection);

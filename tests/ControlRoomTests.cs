@@ -83,22 +83,32 @@ public class ControlRoomTests : Play
     }
 
     [Fact]
-    public void TheSwitchTurnedPastTheMarkClosesATapDrainsTheWaterAndEndsInTheDryWorld()
+    public void TheSwitchEnabledAndWalkedIntoClosesATapDrainsTheWaterAndEndsInTheDryWorld()
     {
         ToRoom();
         Transform sw = GameObject.Find("Switch").transform, water = GameObject.Find("WavySprite").transform;
-        sw.rotation = Quaternion.Euler(0, 0, 100);
-        Run("wait 1");
+        Transform man = GC.Man.transform;
+        Run("hold D 5");   // a wall holds him in the room
+        Assert.InRange(man.position.x, 9.5f, 10);
+        Run("hold A 8");   // frozen, the switch stops him and does not turn
+        Assert.Equal(Quaternion.identity, sw.rotation);
+        Assert.InRange(man.position.x, -7.7f, -7.5f);
+        Run("hold D 1.4", "press W", "wait 9");
+        Os("INIT");
+        Os("3", 8);
+        Os("Y");
+        Run("type EXIT", "press Return", "wait 4");
+        Run("hold A 2.1");
+        Assert.InRange(sw.rotation.eulerAngles.z, 90, 125);   // turned over, not yet to the mark
         Assert.Equal("0\t0\t0\t0\t0", Server("telemetry"));
-        sw.rotation = Quaternion.Euler(0, 0, 140);
-        Run("wait 1");
+        Run("hold A 0.4");
         Assert.Equal("0\t0\t1\t0\t0", Server("telemetry"));
         Assert.True(OperatingSystem.done);
         Assert.False(Find<AudioSource>("Rushing Water").isPlaying);
         Run("wait 20");
         Assert.True(water.position.y < -5);
 
-        Run("wait 39");
+        Run("wait 39.5");
         Assert.Equal("End", Engine.sceneName);
         Assert.NotNull(GameObject.Find("Credit 0"));
         Run("wait 12");

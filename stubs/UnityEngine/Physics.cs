@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: plain 2D physics. Bodies integrate forces, gravity and drag; colliders are
 // axis-aligned boxes; a dynamic body is pushed out of solid colliders, rests on what it lands on and moves along
-// with it; touching and overlapping send the collision and trigger messages. Joints are held, not simulated.
+// with it; touching and overlapping send the collision and trigger messages. Joints are held, not simulated, but
+// for one: a body pinned where it stands (a HingeJoint2D with no connected body) and free to turn is a lever that
+// turns about its pivot when another body walks into it.
 using System;
 using System.Collections.Generic;
 
@@ -132,7 +134,7 @@ namespace UnityEngine
                 Integrate(b, dt);
             }
             foreach (Rigidbody2D b in bodies)
-                if (b.bodyType == RigidbodyType2D.Dynamic && (b.constraints & RigidbodyConstraints2D.FreezePosition) != RigidbodyConstraints2D.FreezePosition) Resolve(b, colliders);
+                if (b.bodyType == RigidbodyType2D.Dynamic && !Held(b)) Resolve(b, colliders);
             // what rests on a body moves along with it
             foreach (Rigidbody2D b in bodies)
                 if (b.support && b.support.attachedRigidbody is Rigidbody2D under && under != b && start.TryGetValue(under, out Vector3 before))
@@ -157,6 +159,7 @@ namespace UnityEngine
             if ((b.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) b.velocity.x = 0;
             if ((b.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) b.velocity.y = 0;
             if ((b.constraints & RigidbodyConstraints2D.FreezeRotation) != 0) b.angularVelocity = 0;
+            if (Pinned(b)) b.velocity = Vector2.zero;
             b.transform.position += (Vector3)(b.velocity * dt);
             if (b.angularVelocity != 0) b.transform.rotation = Quaternion.Euler(0, 0, b.angularVelocity * dt) * b.transform.rotation;
         }
@@ -171,7 +174,7 @@ namespace UnityEngine
                 {
                     Rigidbody2D otherBody = other.attachedRigidbody;
                     if (other.isTrigger || otherBody == b || !own.Overlaps(other, 0)) continue;
-                    bool otherMoves = otherBody != null && otherBody.bodyType == RigidbodyType2D.Dynamic;
+                    bool otherMoves = otherBody != null && otherBody.bodyType == RigidbodyType2D.Dynamic && !Held(otherBody);
                     Vector2 a0 = own.Min, a1 = own.Max, o0 = other.Min, o1 = other.Max;
                     float dx = Math.Min(a1.x - o0.x, o1.x - a0.x), dy = Math.Min(a1.y - o0.y, o1.y - a0.y);
                     if (dy <= dx)
@@ -195,6 +198,9 @@ namespace UnityEngine
                     else
                     {
                         float side = own.Center.x < other.Center.x ? -1 : 1;
+                        // a lever's top goes the way it is pushed, as far as the pusher walked into it
+                        if (otherBody != null && Pinned(otherBody) && (otherBody.constraints & RigidbodyConstraints2D.FreezeRotation) == 0)
+                            otherBody.transform.rotation = Quaternion.Euler(0, 0, (float)(side * dx / (2 * other.Half.y) * 180 / Math.PI)) * otherBody.transform.rotation;
                         b.transform.position += new Vector3(side * dx * (otherMoves ? otherBody.mass / (b.mass + otherBody.mass) : 1), 0, 0);
                         if (b.velocity.x * side >= 0) continue;
                         if (!otherMoves) b.velocity.x = 0;
@@ -202,6 +208,17 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        static bool Pinned(Rigidbody2D b)
+        {
+            return b.GetComponent<HingeJoint2D>() is HingeJoint2D hinge && hinge.enabled && hinge.connectedBody == null;
+        }
+
+        /// <summary>A body that stays where it is: its position frozen, or pinned.</summary>
+        static bool Held(Rigidbody2D b)
+        {
+            return (b.constraints & RigidbodyConstraints2D.FreezePosition) == RigidbodyConstraints2D.FreezePosition || Pinned(b);
         }
 
         static void Contacts(List<Collider2D> colliders)

@@ -47,10 +47,13 @@ public class PlayerController : MonoBehaviour
                 Use();
         }
 
-        //what he holds follows him
+        //what he holds follows him; what is at or under his feet only sideways, so that it never carries him
         if (held != null)
         {
-            held.transform.position = transform.position + holdOffset;
+            Vector3 to = transform.position + holdOffset;
+            if (holdOffset.y < 0.2f)
+                to.y = held.transform.position.y;
+            held.transform.position = to;
             if (held.GetComponent<Rigidbody2D>())
                 held.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         }
