@@ -113,6 +113,17 @@ public class MagicAndKeysTests : Play
     public void DisksGoInAtTheWaystationAndAtAHundredItsDoorOpensOnTheControlRoom()
     {
         StartGame();
+        // the server down: no count comes back, yet the disks drop and the man gets his input back
+        System.Net.IWebProxy proxy = System.Net.Http.HttpClient.DefaultProxy;
+        System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:9");
+        SailTo(() => GameCont.currentLevel == "Level 6(Clone)");
+        PlayerController.disks = 5;
+        RideUntil(() => GC.Man.transform.position.x > 2.6f);
+        Run("wait 2");
+        Assert.Equal(0, PlayerController.disks);
+        Assert.True(PlayerController.canInput);
+        System.Net.Http.HttpClient.DefaultProxy = proxy;
+
         bool spawned = false;   // a disk from a level's spawner on the way
         foreach (int disks in new[] { 60, 40 })
         {

@@ -14,6 +14,14 @@ public class WorldTests : Play
         Engine.Load("GameDry");
         Run("wait 1");
         Transform man = GameObject.Find("Guy").transform, layer = GameObject.Find("LevelLayer").transform;
+        // up on the rock and off its edge: falling, Space does not lift him
+        Assert.Equal("Dry Level 1(Clone)", layer.GetChild(0).name);
+        Run("hold D 3.2", "press Space", "hold D 0.5", "wait 1");
+        Assert.True(man.position.y > -3.4f);
+        Run("hold D 0.5");
+        float y = man.position.y;
+        Run("press Space", "wait 0.1");
+        Assert.True(man.position.y < y);
         HashSet<string> seen = new HashSet<string>();
         HashSet<Transform> levels = new HashSet<Transform>();
         for (int i = 0; i < 80; i++)

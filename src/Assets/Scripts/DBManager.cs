@@ -172,7 +172,7 @@ public class DBManager : MonoBehaviour
         }
         
         // Parse the value the db returned for comparison against the total required for the final reward.
-        int keyNum = int.Parse(www.text);
+        int.TryParse(www.text, out int keyNum);
         
         // If you've reached the target amount, open the waystation!
         if (keyNum >= 100)
@@ -345,7 +345,7 @@ public class DBManager : MonoBehaviour
         yield return www;
         os.midnightNum = www.text;
 
-        int midnightNum = int.Parse(www.text);
+        int.TryParse(www.text, out int midnightNum);
 
         //End the world
         if (midnightNum >= 100)

@@ -47,6 +47,7 @@ public class DryPlayerCont : MonoBehaviour
     private void FixedUpdate()
     {
         RaycastHit2D[] hit = Physics2D.RaycastAll(transform.position, transform.TransformDirection(Vector2.down), 0.075f);
+        grounded = false;
 
         for (int i = 0; i < hit.Length; i++)
         {
