@@ -21,7 +21,7 @@ public class FloppySpawner : MonoBehaviour
     private GameObject SpawnFloppy(){
 
         GameObject newFloppy;
-        newFloppy = Instantiate(Resources.Load("Items/floppy") as GameObject) as GameObject;
+        newFloppy = Instantiate(Resources.Load("Items/floppy") as GameObject);
         newFloppy.transform.position = transform.position;
         newFloppy.transform.SetParent(GameObject.Find("LevelLayer").transform);
 

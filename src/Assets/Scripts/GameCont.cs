@@ -121,7 +121,7 @@ public class GameCont : MonoBehaviour
 
             float[] spawnPoints = { -9.2f, 9.2f };
             GameObject bottle;
-            bottle = Instantiate(Resources.Load("Items/Bottle") as GameObject) as GameObject;
+            bottle = Instantiate(Resources.Load("Items/Bottle") as GameObject);
             bottle.transform.SetParent(LevelLayer);
             if (Man.transform.position.x < -5f)
             {
@@ -224,7 +224,7 @@ public class GameCont : MonoBehaviour
 
         float[] spawnPoints = { -15f, 15f };
 
-        GameObject drone = Instantiate(Resources.Load("Drone") as GameObject) as GameObject;
+        GameObject drone = Instantiate(Resources.Load("Drone") as GameObject);
         drone.transform.SetParent(LevelLayer);
         drone.transform.position = new Vector2(spawnPoints[UnityEngine.Random.Range(0, 2)], UnityEngine.Random.Range(4.4f,2.5f));
         
@@ -248,7 +248,7 @@ public class GameCont : MonoBehaviour
         {
             float[] spawnPoints = { -15f, 15f };
 
-            GameObject drone = Instantiate(Resources.Load("Drone") as GameObject) as GameObject;
+            GameObject drone = Instantiate(Resources.Load("Drone") as GameObject);
             drone.transform.SetParent(LevelLayer);
             drone.transform.position = new Vector2(spawnPoints[UnityEngine.Random.Range(0, 2)], UnityEngine.Random.Range(4.4f, 2.5f));
             
@@ -350,7 +350,7 @@ public class GameCont : MonoBehaviour
                             somethingDelta = 0;
 
                             GameObject newFloppySpawner;
-                            newFloppySpawner = Instantiate(Resources.Load("floppySpawner") as GameObject) as GameObject;
+                            newFloppySpawner = Instantiate(Resources.Load("floppySpawner") as GameObject);
 
                             if (UnityEngine.Random.Range(0,25) == 1)
                             {
@@ -527,7 +527,7 @@ public class GameCont : MonoBehaviour
         for(int i = 0; i < amountOfGrass; i++)
         {
             GameObject newGrass;
-            newGrass = Instantiate(Resources.Load("GrassSpawner") as GameObject) as GameObject;
+            newGrass = Instantiate(Resources.Load("GrassSpawner") as GameObject);
             newGrass.transform.SetParent(LevelLayer);  
         }
 
@@ -538,7 +538,7 @@ public class GameCont : MonoBehaviour
         for(int i = 0; i < amountOfSticks; i++)
         {
             GameObject newStick;
-            newStick = Instantiate(Resources.Load("Stick") as GameObject) as GameObject;
+            newStick = Instantiate(Resources.Load("Stick") as GameObject);
             newStick.transform.SetParent(LevelLayer);
             newStick.transform.localScale = new Vector2(UnityEngine.Random.Range(1f, 1.5f), UnityEngine.Random.Range(5,20));
             newStick.transform.position = new Vector2(UnityEngine.Random.Range(-10.2f, 10.2f), -2.1f);
@@ -553,7 +553,7 @@ public class GameCont : MonoBehaviour
             for(int i = 0; i < amountOfRocks;i++)
             {
                 GameObject newRock;
-                newRock = Instantiate(options[UnityEngine.Random.Range(0,options.Length)]) as GameObject ;
+                newRock = Instantiate(options[UnityEngine.Random.Range(0,options.Length)]);
                 newRock.transform.SetParent(LevelLayer);
                 newRock.transform.position = new Vector2(UnityEngine.Random.Range(-5f, 5f), -2.2f);
                 
@@ -592,7 +592,7 @@ public class GameCont : MonoBehaviour
     private void SpawnScreen()
     {
         GameObject newScreen;
-        newScreen = Instantiate(Resources.Load("Screen") as GameObject) as GameObject;
+        newScreen = Instantiate(Resources.Load("Screen") as GameObject);
         if(UnityEngine.Random.Range(0,5) != 1)
         {
             int i = UnityEngine.Random.Range(0, spells.Length);
@@ -985,7 +985,7 @@ public class GameCont : MonoBehaviour
         OldRainVolume = rainsounds.volume;
 
         rainAmount = UnityEngine.Random.Range(0, 60);
-        newRainVolume = ((float)rainAmount/60f) *.7f;
+        newRainVolume = (rainAmount/60f) *.7f;
         
         yield return new WaitForSeconds(UnityEngine.Random.Range(60, 120));
         StartCoroutine(changeRain());

@@ -23,7 +23,7 @@ public class GasSpawner : MonoBehaviour
     {
 
         GameObject newGas;
-        newGas = Instantiate(Resources.Load("Items/Gas") as GameObject) as GameObject;
+        newGas = Instantiate(Resources.Load("Items/Gas") as GameObject);
         newGas.transform.position = transform.position;
         newGas.transform.SetParent(GameObject.Find("LevelLayer").transform);
 

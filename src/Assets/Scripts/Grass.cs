@@ -9,7 +9,7 @@ public class Grass : MonoBehaviour
         for(int i = 0; i < amountOfGrass; i++)
         {
             GameObject newGrass;
-            newGrass = Instantiate(Resources.Load("Grass") as GameObject) as GameObject;
+            newGrass = Instantiate(Resources.Load("Grass") as GameObject);
             newGrass.transform.SetParent(transform);
             newGrass.transform.localScale = new Vector2(1, UnityEngine.Random.Range(3f,15f));
             newGrass.transform.position = new Vector2(newGrass.transform.position.x + (UnityEngine.Random.Range(0.15f, 0.35f)*i), 0f);
