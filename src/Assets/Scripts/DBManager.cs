@@ -38,8 +38,6 @@ public class DBManager : MonoBehaviour
     /// <returns></returns>
     public IEnumerator GetMessageData(Bottle bottle)
     {
-        WWWForm messageForm = new WWWForm();
-
         WWW messagePHP = new WWW("http://game-server.example/boats/read.php");
 
         yield return messagePHP;
@@ -303,11 +301,10 @@ public class DBManager : MonoBehaviour
             builtPW += upperBank[UnityEngine.Random.Range(0, upperBank.Length - 1)];
         }
 
-        for (int i = 0; i < (intNum); i++)
+        for (int i = 0; i < intNum; i++)
         {
             //Chooses a number at random, stores it.
-            string tempString = UnityEngine.Random.Range(0, 9).ToString();
-            builtPW += tempString;
+            builtPW += UnityEngine.Random.Range(0, 9).ToString();
         }
 
         return builtPW;

@@ -9,8 +9,7 @@ public class FloppySpawner : MonoBehaviour
     void Start()
     {
         if(PlayerController.disks <= 0){
-            int i = UnityEngine.Random.Range(0,10);
-            if(i == 1){
+            if(UnityEngine.Random.Range(0,10) == 1){
                 SpawnFloppy();
             }
         }

@@ -336,8 +336,7 @@ public class GameCont : MonoBehaviour
                     else
                     {
 
-                        int rll = 3;
-                        if (UnityEngine.Random.Range(0, rll) == 1)
+                        if (UnityEngine.Random.Range(0, 3) == 1)
                         {
                             newLevel = Instantiate(Levels[getLevel()]);
                             somethingDelta++;
@@ -349,8 +348,7 @@ public class GameCont : MonoBehaviour
                             nothingDelta++;
                             somethingDelta = 0;
 
-                            GameObject newFloppySpawner;
-                            newFloppySpawner = Instantiate(Resources.Load("floppySpawner") as GameObject);
+                            Instantiate(Resources.Load("floppySpawner") as GameObject);
 
                             if (UnityEngine.Random.Range(0,25) == 1)
                             {
@@ -993,8 +991,8 @@ public class GameCont : MonoBehaviour
 
     void rainControl()
     {
-       var main = rain.emission;
-        main.rateOverTime = rainAmount;
+       var emission = rain.emission;
+        emission.rateOverTime = rainAmount;
     }
 
     public static void FX(string name, Vector2 pos)

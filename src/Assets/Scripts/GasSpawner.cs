@@ -10,8 +10,7 @@ public class GasSpawner : MonoBehaviour
     {
         if (Motor.gas != -1f)
         {
-            int i = UnityEngine.Random.Range(0, 3);
-            if (i == 1)
+            if (UnityEngine.Random.Range(0, 3) == 1)
             {
                 SpawnGas();
             }

@@ -11,8 +11,7 @@ public class Items : MonoBehaviour
 
     public GameObject spawnItem()
     {
-        GameObject i = Instantiate(items[UnityEngine.Random.Range(0,items.Length)]);
-        return i;
+        return Instantiate(items[UnityEngine.Random.Range(0,items.Length)]);
     }
 
     

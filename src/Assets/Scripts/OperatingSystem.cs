@@ -297,15 +297,15 @@ public class OperatingSystem : MonoBehaviour
 
     bool censorCheck(string noteWords)
     {
-        bool tempBool = true;
+        bool canSave = true;
         for (int i = 0; i < GC.badwords.Length; i++)
         {
             if (noteWords.ToUpper().Contains(GC.badwords[i]))
             { 
-                tempBool = false;
+                canSave = false;
             }
         }
-        return tempBool;
+        return canSave;
     }
 
     IEnumerator PasswordCheck(string inputPW)
